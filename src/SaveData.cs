@@ -299,7 +299,13 @@ public class SaveData
 				{
 					using (CryptoStream css = new CryptoStream(ms, ict, CryptoStreamMode.Read))
 					{
-						css.Read(dst, 0, dst.Length);
+						// One Read may return only part of the plain text, so read until the stream ends.
+						int offset = 0;
+						int readCount;
+						while ((readCount = css.Read(dst, offset, dst.Length - offset)) > 0)
+						{
+							offset += readCount;
+						}
 					}
 				}
 			}
