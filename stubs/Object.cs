@@ -92,6 +92,19 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>() where T : class
+		{
+			var found = new List<T>();
+			foreach (Component component in mComponents)
+			{
+				if (component is T match && component)
+				{
+					found.Add(match);
+				}
+			}
+			return found.ToArray();
+		}
+
 		/// <summary>Calls the named method on every behaviour of an active object.</summary>
 		public void SendMessage(string methodName)
 		{
