@@ -510,6 +510,13 @@ public class QuizGUI : MonoBehaviour
 
     void SurvivalUpdate()
     {
+        // The gauges, the death check and the regeneration belong to Survival only; a player HP
+        // left at 0 by an earlier Survival round must not end a Normal or Time attack round.
+        if (Singleton<StageFlow>.Instance.ModeType != StageFlow.Mode.Survival)
+        {
+            return;
+        }
+
         // The attack gauge stops filling once the enemy's HP reaches zero, so a defeated enemy
         // cannot hit back while it fades away.
         if (Singleton<StageFlow>.Instance.ModeType == StageFlow.Mode.Survival && mEnemyHpGauge.value > 0.0f)
