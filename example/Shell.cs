@@ -73,7 +73,8 @@ public class Shell
 		{
 			return "(not interactable)";
 		}
-		// A blocker drawn after the button covers it, unless the button is drawn on that panel.
+		// A blocker drawn after the button covers it, unless the button is drawn on that panel; a
+		// blocker drawn on a button (a stage lock) covers that button only.
 		bool after = false;
 		foreach (GameObject go in DrawOrder())
 		{
@@ -81,7 +82,7 @@ public class Shell
 			{
 				after = true;
 			}
-			else if (after && mScene.Blockers.Contains(go) && !IsAncestor(go, button.gameObject))
+			else if (after && mScene.Blockers.Contains(go) && !IsAncestor(go, button.gameObject) && !IsOnOtherButton(go, button))
 			{
 				return "(covered by " + go.name + ")";
 			}
@@ -159,6 +160,12 @@ public class Shell
 				stack.Push(go.transform.GetChild(i).gameObject);
 			}
 		}
+	}
+
+	private static bool IsOnOtherButton(GameObject go, Button button)
+	{
+		Transform parent = go.transform.parent;
+		return parent != null && parent.gameObject != button.gameObject && parent.GetComponent<Button>() != null;
 	}
 
 	private static bool IsAncestor(GameObject ancestor, GameObject go)

@@ -49,6 +49,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object and starts the clock again, for a new scene.</summary>
 		public static void Reset()
 		{
+			// As a scene unloads: every behaviour gets OnDisable while the others still live.
+			foreach (GameObject root in sRoots.ToArray())
+			{
+				root.SetActive(false);
+			}
 			foreach (GameObject root in sRoots.ToArray())
 			{
 				Destroy(root);
@@ -157,30 +162,30 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Refresh(GameObject gameObject)
 		{
-			bool active = gameObject.activeInHierarchy && !gameObject.mDestroyed;
 			foreach (Component component in gameObject.Components.ToArray())
 			{
 				if (!(component is MonoBehaviour behaviour) || behaviour.mDestroyed)
 				{
 					continue;
 				}
+				// Read again for each behaviour: an earlier one's message may have changed it.
+				bool active = gameObject.activeInHierarchy && !gameObject.mDestroyed;
 				if (active && !behaviour.mAwoken)
 				{
 					behaviour.mAwoken = true;
 					behaviour.CallMessage("Awake");
 				}
-				bool on = active && behaviour.enabled && !behaviour.mDestroyed && gameObject.activeInHierarchy;
-				if (on && !behaviour.mIsOn)
+				if (active && !behaviour.mIsOn)
 				{
 					behaviour.mIsOn = true;
 					behaviour.CallMessage("OnEnable");
 				}
-				else if (!on && behaviour.mIsOn)
+				else if (!active && behaviour.mIsOn)
 				{
 					behaviour.mIsOn = false;
 					behaviour.CallMessage("OnDisable");
 				}
-				if (!gameObject.activeInHierarchy)
+				if (!active)
 				{
 					sRoutines.RemoveAll(routine => routine.Owner == behaviour);
 				}

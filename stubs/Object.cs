@@ -200,22 +200,6 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		private bool mEnabled = true;
-
-		public bool enabled
-		{
-			get { return mEnabled; }
-			set
-			{
-				mEnabled = value;
-				if (gameObject != null)
-				{
-					EngineHost.Refresh(gameObject);
-				}
-			}
-		}
-
-		public bool isActiveAndEnabled { get { return mEnabled && gameObject != null && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -1,5 +1,6 @@
 // Stand-in for the ad service (not its SDK): there is never an ad. The interstitial reports itself
-// closed on a later frame, and the rewarded video reports a failed load, so no reward is granted.
+// closed on a later frame, and the rewarded video reports a failed load a second later (the loading
+// panel shows meanwhile), so no reward is granted.
 using UnityEngine;
 
 public class AdMobManager : Singleton<AdMobManager>
@@ -29,7 +30,7 @@ public class AdMobManager : Singleton<AdMobManager>
 
 	public void RequestVideoAds()
 	{
-		Invoke("VideoFailedToLoad", 0.0f);
+		Invoke("VideoFailedToLoad", 1.0f);
 	}
 
 	private void InterstitialClosed()
