@@ -265,11 +265,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return EngineHost.StartCoroutine(this, routine);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			EngineHost.Invoke(this, methodName, time);
