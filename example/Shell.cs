@@ -73,8 +73,14 @@ public class Shell
 		{
 			return "(not interactable)";
 		}
-		// A blocker drawn after the button covers it, unless the button is drawn on that panel; a
-		// blocker drawn on a button (a stage lock) covers that button only.
+		foreach (Transform child in button.transform)
+		{
+			if (child.gameObject.activeSelf && mScene.Locks.Contains(child.gameObject))
+			{
+				return "(covered by " + child.gameObject.name + ")";
+			}
+		}
+		// A blocker drawn after the button covers it, unless the button is drawn on that panel.
 		bool after = false;
 		foreach (GameObject go in DrawOrder())
 		{
@@ -82,7 +88,7 @@ public class Shell
 			{
 				after = true;
 			}
-			else if (after && mScene.Blockers.Contains(go) && !IsAncestor(go, button.gameObject) && !IsOnOtherButton(go, button))
+			else if (after && mScene.Blockers.Contains(go) && !IsAncestor(go, button.gameObject))
 			{
 				return "(covered by " + go.name + ")";
 			}
@@ -160,12 +166,6 @@ public class Shell
 				stack.Push(go.transform.GetChild(i).gameObject);
 			}
 		}
-	}
-
-	private static bool IsOnOtherButton(GameObject go, Button button)
-	{
-		Transform parent = go.transform.parent;
-		return parent != null && parent.gameObject != button.gameObject && parent.GetComponent<Button>() != null;
 	}
 
 	private static bool IsAncestor(GameObject ancestor, GameObject go)
