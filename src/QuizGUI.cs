@@ -511,8 +511,9 @@ public class QuizGUI : MonoBehaviour
     void SurvivalUpdate()
     {
         // The gauges, the death check and the regeneration belong to Survival only; a player HP
-        // left at 0 by an earlier Survival round must not end a Normal or Time attack round.
-        if (Singleton<StageFlow>.Instance.ModeType != StageFlow.Mode.Survival)
+        // left at 0 by an earlier Survival round must not end a Normal or Time attack round. Once
+        // InputUpdate has ended the round in this frame, the death check must not start it again.
+        if (Singleton<StageFlow>.Instance.ModeType != StageFlow.Mode.Survival || mPhase != Phase.InputUpdate)
         {
             return;
         }
@@ -1341,6 +1342,11 @@ public class QuizGUI : MonoBehaviour
 
         if (mGameOverGUI)
         {
+            foreach (Transform child in mGameOverGUI.transform)
+            {
+                child.gameObject.SetActive(false);
+            }
+
             mGameOverGUI.SetActive(false);
         }
 

@@ -281,8 +281,7 @@ public class SaveData
 	/// </summary>
 	public static void DecryptAes(byte[] src, string iv, out byte[] dst)
 	{
-		// dst keeps src.Length bytes. PKCS7 strips 1 to 16 padding bytes, so the bytes after the
-		// plain data stay zero.
+		// dst is cut to the plain data's length once the padding is stripped.
 		dst = new byte[src.Length];
 		using (var aes = new RijndaelManaged())
 		{
@@ -306,6 +305,7 @@ public class SaveData
 						{
 							offset += readCount;
 						}
+						System.Array.Resize(ref dst, offset);
 					}
 				}
 			}

@@ -282,7 +282,7 @@ public class ShopDialogGUI : MonoBehaviour {
     private void PurchaseGaugeDownRing()
     {
         // 最大レベルかどうか
-        if (Game.Instance.PlayerData.AttackGaugeDownLv < (QuizDefine.PlayreCriticalTbl.Length - 1))
+        if (Game.Instance.PlayerData.AttackGaugeDownLv < (QuizDefine.ShopGoldTbl.GetLength(1) - 1))
         {
             // 足りているかどうか
             if (Game.Instance.PlayerData.Gold >= QuizDefine.ShopGoldTbl[4, Game.Instance.PlayerData.AttackGaugeDownLv])

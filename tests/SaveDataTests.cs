@@ -52,7 +52,6 @@ public class SaveDataTests
 		SaveData.DecryptAes(encrypted, iv, out byte[] decrypted);
 
 		Assert.Equal(16, iv.Length);
-		Assert.Equal(source, decrypted[..source.Length]);
-		Assert.All(decrypted[source.Length..], b => Assert.Equal(0, b));
+		Assert.Equal(source, decrypted);
 	}
 }
