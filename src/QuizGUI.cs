@@ -933,7 +933,7 @@ public class QuizGUI : MonoBehaviour
 
 	/// <summary>
 	/// Keeps the mark on screen for 0.75 seconds. In Survival it also swaps in the next enemy or
-	/// ends the stage, then unblocks touch and asks the next question.
+	/// ends the stage, then unblocks touch and, unless the round has ended, asks the next question.
 	/// </summary>
 	IEnumerator AnswerDelay()
 	{
@@ -1019,7 +1019,12 @@ public class QuizGUI : MonoBehaviour
 
         Singleton<GameGUIManager>.Instance.IsTouchBlock = false;
 
-        mPhase = Phase.AnswerSetting;
+        // A round ended during the wait (stage cleared, or the player beaten by the enemy gauge)
+        // stays on its result.
+        if (mPhase != Phase.ClearResult)
+        {
+            mPhase = Phase.AnswerSetting;
+        }
 	}
 
     IEnumerator ShowNormalClearResult()

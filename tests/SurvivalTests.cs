@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -82,7 +83,12 @@ public class SurvivalTests
 			Assert.Equal(info.mHp[enemy], Gauge("EnemyHp").maxValue);
 			BeatEnemy(game);
 		}
-		Assert.Contains("GetGoldNum: " + QuizDefine.AdventureResultGoldTbl[0] + "Gold", game.Wait(2));
+		// The clock stops when the stage is cleared; the result shows that time.
+		var quiz = UnityEngine.Object.FindObjectOfType<QuizGUI>();
+		float clearTime = (float)typeof(QuizGUI).GetField("mTimeAtkTime", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(quiz);
+		string result = game.Wait(2);
+		Assert.Contains("GetGoldNum: " + QuizDefine.AdventureResultGoldTbl[0] + "Gold", result);
+		Assert.Contains("TimeNum: 00:" + ((int)clearTime).ToString("D2") + "\n", result);
 
 		game.Click("AdventureResultReturn");
 		string back = game.Wait(2.5f);
