@@ -12,7 +12,7 @@ public class TimeAttackGUI : MonoBehaviour
 	/// </summary>
 	private const int TimeAttackModeMax = 8;
 
-	#region SerializeFiled
+	#region SerializeField
 	/// <summary>
 	/// モード選択時のGUI
 	/// </summary>
@@ -128,21 +128,21 @@ public class TimeAttackGUI : MonoBehaviour
 				// Shown as seconds / 60 and seconds % 60, two digits each: 125 gives "02:05" and
 				// 3600 gives "60:00".
 				int _seconds = Singleton<Game>.Instance.PlayerData.GetTimeAttackScore(i);
-				int _min = _seconds % 60;
-				int _hour = _seconds / 60;
+				int _sec = _seconds % 60;
+				int _min = _seconds / 60;
 
 				if (mTimeTextJp[i])
 				{
-					mTimeTextJp[i].text = _hour.ToString("D2");
+					mTimeTextJp[i].text = _min.ToString("D2");
 					mTimeTextJp[i].text += ":";
-					mTimeTextJp[i].text += _min.ToString("D2");
+					mTimeTextJp[i].text += _sec.ToString("D2");
 				}
 
 				if (mTimeTextEn[i])
 				{
-					mTimeTextEn[i].text = _hour.ToString("D2");
+					mTimeTextEn[i].text = _min.ToString("D2");
 					mTimeTextEn[i].text += ":";
-					mTimeTextEn[i].text += _min.ToString("D2");
+					mTimeTextEn[i].text += _sec.ToString("D2");
 				}
 			}
 
