@@ -357,9 +357,9 @@ public class QuizGUI : MonoBehaviour
 
         if (Singleton<StageFlow>.Instance.ModeType == StageFlow.Mode.Normal)
         {
-            int RegionIndex = (int)Singleton<StageFlow>.Instance.RegionType;
+            int regionIndex = (int)Singleton<StageFlow>.Instance.RegionType;
             Singleton<SoundManager>.Instance.PlayBGM("normal", SoundManager.BGMType.Primary);
-            mCorrectNumText.text = "0/" + QuizDefine.RegionMaxNumTbl[RegionIndex];
+            mCorrectNumText.text = "0/" + QuizDefine.RegionMaxNumTbl[regionIndex];
             mNormalScoreGUI.SetActive(true);
         }
         else if (Singleton<StageFlow>.Instance.ModeType == StageFlow.Mode.TimeAttack)
@@ -379,8 +379,7 @@ public class QuizGUI : MonoBehaviour
             {
                 // On the last stage the enemy is drawn at random from the last-stage table, and
                 // mCurrentEnemyIndex then selects its HP, ATK and SPEED columns.
-                int length = (int)QuizDefine.LastStageEnemyTypeTbl.Length;
-                mCurrentEnemyIndex = Random.Range(0, length);
+                mCurrentEnemyIndex = Random.Range(0, QuizDefine.LastStageEnemyTypeTbl.Length);
                 texture = Resources.Load("Texture/Enemy/" + QuizDefine.LastStageEnemyTypeTbl[mCurrentEnemyIndex].ToString("D2")) as Texture2D;
 
                 mEnemyHpGauge.maxValue = QuizDefine.LastStageEnemyParamTbl[QuizDefine.ParamHP, mCurrentEnemyIndex];
@@ -502,7 +501,7 @@ public class QuizGUI : MonoBehaviour
     {
         if (Singleton<StageFlow>.Instance.ModeType == StageFlow.Mode.TimeAttack || Singleton<StageFlow>.Instance.ModeType == StageFlow.Mode.Survival)
         {
-            mTimeAtkTime += (1f * Time.deltaTime);
+            mTimeAtkTime += Time.deltaTime;
             // Shows time as MM:SS. For example, 125.7 seconds gives 02:05.
             mTimeNumText.text = ((int)(mTimeAtkTime / 60)).ToString("D2") + ":" + ((int)(mTimeAtkTime % 60)).ToString("D2");
         }
@@ -821,9 +820,9 @@ public class QuizGUI : MonoBehaviour
                     // The critical level value is scaled by 10 into a percent. Because the check
                     // uses <=, a value of 0 still gives a 1-in-100 critical. For example, 2.5
                     // gives 25, so rolls 0 to 25 succeed.
-                    int critcal = (int)(QuizDefine.PlayreCriticalTbl[Singleton<Game>.Instance.PlayerData.CriticalLv] * 10);
+                    int critical = (int)(QuizDefine.PlayreCriticalTbl[Singleton<Game>.Instance.PlayerData.CriticalLv] * 10);
                     float damage = 1.0f;
-                    if (Random.Range(0, 100) <= critcal)
+                    if (Random.Range(0, 100) <= critical)
                     {
                         damage = 1.5f;
                         Singleton<SoundManager>.Instance.PlaySE("kaishin");
@@ -959,8 +958,7 @@ public class QuizGUI : MonoBehaviour
                 Texture2D texture;
                 if (Singleton<StageFlow>.Instance.AdventureStageType == StageFlow.AdventureStage.LastStage)
                 {
-                    int length = (int)QuizDefine.LastStageEnemyTypeTbl.Length;
-                    mCurrentEnemyIndex = Random.Range(0, length);
+                    mCurrentEnemyIndex = Random.Range(0, QuizDefine.LastStageEnemyTypeTbl.Length);
                     texture = Resources.Load("Texture/Enemy/" + QuizDefine.LastStageEnemyTypeTbl[mCurrentEnemyIndex].ToString("D2")) as Texture2D;
 
                     // Every third enemy defeated raises HP and ATK by 10% and speed by 2.5%. They
