@@ -307,10 +307,8 @@ public class SoundManager : Singleton<SoundManager>
     {
         foreach (var source in mSESources)
         {
-            {
-                source.Stop();
-                source.clip = null;
-            }
+            source.Stop();
+            source.clip = null;
         }
 
     }
