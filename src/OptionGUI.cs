@@ -53,7 +53,7 @@ public class OptionGUI : MonoBehaviour {
         // Steps to the next purchased character, wrapping from MAX to UnityChan. The loop runs at
         // most 7 times; if none of those steps lands on a purchased character, the last one tried
         // is kept.
-        for (int counter = 0; counter < 7; counter++) {
+        for (int counter = 0; counter < (int)QuizDefine.CharaType.MAX; counter++) {
             ++this.mCharaType;
             if (this.mCharaType == QuizDefine.CharaType.MAX) {
                 this.mCharaType = QuizDefine.CharaType.UnityChan;

@@ -496,7 +496,7 @@ public class SaveData
 		/// 各キャラクター購入状況(bool)
 		/// </summary>
 		[SerializeField]
-		private bool[] mCharaPurchaseFlag = new bool[7];
+		private bool[] mCharaPurchaseFlag = new bool[(int)QuizDefine.CharaType.MAX];
 
 		/// <summary>
 		/// アドベンチャーモードのクリア状況(bool)

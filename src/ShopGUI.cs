@@ -177,7 +177,7 @@ public class ShopGUI : MonoBehaviour
         int iCnt = 0;
 
         // キャラのチェック
-        for (int i = 1; i < 7; i++)
+        for (int i = 1; i < (int)QuizDefine.CharaType.MAX; i++)
         {
             if (Game.Instance.PlayerData.GetCharaPurchaseFlag((QuizDefine.CharaType)i) == true)
             {
@@ -237,7 +237,7 @@ public class ShopGUI : MonoBehaviour
 
         int iCnt = 0;
         // キャラ
-        for(int i = 1; i < 7; i++)
+        for(int i = 1; i < (int)QuizDefine.CharaType.MAX; i++)
         {
             if (Game.Instance.PlayerData.GetCharaPurchaseFlag((QuizDefine.CharaType)i) == false)
             {
